@@ -102,6 +102,8 @@ namespace core
 			}
 			finally
 			{
+				sw.Close();
+				file.Dispose();
 			}
 		}
 
