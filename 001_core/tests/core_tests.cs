@@ -39,14 +39,30 @@ namespace tests
             return lines;
         }
 
-        [Fact]
-        public void Scan_records_page_and_position_of_each_domain()
+        private static client_obj Client(string domain)
         {
             client_obj client = new client_obj();
-            client.Domain = "www.shoeshop.co.il";
+            client.Domain = domain;
             competiters comp = new competiters();
             comp.Domain = "www.bigshoes.com";
             client.Competiters.Add(comp);
+            return client;
+        }
+
+        private static keyword_obj Key(string keyword, int page, int position)
+        {
+            keyword_obj key = new keyword_obj();
+            key.KeyWord = keyword;
+            key.Page = page;
+            key.Position = position;
+            return key;
+        }
+
+        [Fact]
+        public void Scan_records_page_and_position_of_each_domain()
+        {
+            client_obj client = Client("www.shoeshop.co.il");
+            competiters comp = (competiters)client.Competiters[0];
             dal_regex regex = new dal_regex();
             foreach (keyword_obj key in regex.SplitKeyword("red shoes, blue hats, green socks"))
             {
@@ -61,21 +77,9 @@ namespace tests
         [Fact]
         public void Report_lists_client_and_competitor_keys_and_appends()
         {
-            client_obj client = new client_obj();
-            client.Domain = "www.shoeshop.co.il";
-            keyword_obj key = new keyword_obj();
-            key.KeyWord = "red shoes";
-            key.Page = 2;
-            key.Position = 3;
-            client.KeyWord.Add(key);
-            competiters comp = new competiters();
-            comp.Domain = "www.bigshoes.com";
-            keyword_obj compKey = new keyword_obj();
-            compKey.KeyWord = "red shoes";
-            compKey.Page = 1;
-            compKey.Position = 5;
-            comp.KeyWord.Add(compKey);
-            client.Competiters.Add(comp);
+            client_obj client = Client("www.shoeshop.co.il");
+            client.KeyWord.Add(Key("red shoes", 2, 3));
+            ((competiters)client.Competiters[0]).KeyWord.Add(Key("red shoes", 1, 5));
             file_manager files = new file_manager();
             string path = Path.Combine(here, "report_test.txt");
             files.DeleteFile(path);

@@ -26,14 +26,30 @@ namespace tests
             WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", 18302);
         }
 
-        [Fact]
-        public void Scan_pages_by_runstep_and_competitors_get_own_hits()
+        private static client_obj Client(string domain)
         {
             client_obj client = new client_obj();
-            client.Domain = "www.shoeshop.co.il";
+            client.Domain = domain;
             competiters comp = new competiters();
             comp.Domain = "www.bigshoes.com";
             client.Competiters.Add(comp);
+            return client;
+        }
+
+        private static keyword_obj Key(string keyword, int page, int position)
+        {
+            keyword_obj key = new keyword_obj();
+            key.KeyWord = keyword;
+            key.Page = page;
+            key.Position = position;
+            return key;
+        }
+
+        [Fact]
+        public void Scan_pages_by_runstep_and_competitors_get_own_hits()
+        {
+            client_obj client = Client("www.shoeshop.co.il");
+            competiters comp = (competiters)client.Competiters[0];
             dal_regex regex = new dal_regex();
 
             regex.CatchValues(client, " red shoes", 0);
@@ -56,20 +72,9 @@ namespace tests
         [Fact]
         public void Report_goes_to_a_dated_file_in_Scans_and_appends()
         {
-            client_obj client = new client_obj();
-            client.Domain = "http://www.reportshop.co.il";
-            keyword_obj key = new keyword_obj();
-            key.KeyWord = "red shoes";
-            key.Page = 1;
-            key.Position = 3;
-            client.KeyWord.Add(key);
-            competiters comp = new competiters();
-            comp.Domain = "www.bigshoes.com";
-            keyword_obj compKey = new keyword_obj();
-            compKey.KeyWord = "red shoes";
-            compKey.Position = 5;
-            comp.KeyWord.Add(compKey);
-            client.Competiters.Add(comp);
+            client_obj client = Client("http://www.reportshop.co.il");
+            client.KeyWord.Add(Key("red shoes", 1, 3));
+            ((competiters)client.Competiters[0]).KeyWord.Add(Key("red shoes", 0, 5));
             DateTime now = DateTime.Now;
             string path = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "Scans",
                 "www.reportshop.co.il_" + now.Day + "_" + now.Month + "_" + now.Year + ".txt");
