@@ -148,13 +148,13 @@ namespace core
 
 		public string RemoveHttp(string Domain)
 		{
-			if(Domain.Contains("http://"))
+			if(Domain.Contains("http://")||Domain.Contains("https://"))
 			{
-				Domain=Domain.Replace("http://"," ");
+				Domain=Domain.Replace("http://"," ").Replace("https://"," ");
 				Domain=Domain.Trim();
-				return Domain;
+				return Domain.Split('/')[0];
 			}
-			else return Domain;
+			else return Domain.Split('/')[0];
 		}
 
 		private void CheckLogsDirectory()

@@ -127,6 +127,7 @@ namespace tests
 
             Assert.Equal("www.shoeshop.co.il", files.RemoveHttp("http://www.shoeshop.co.il"));
             Assert.Equal("www.shoeshop.co.il", files.RemoveHttp("www.shoeshop.co.il"));
+            Assert.Equal("www.shoeshop.co.il", files.RemoveHttp("https://www.shoeshop.co.il/red"));
 
             string path = Path.Combine(here, "delete_test.txt");
             File.WriteAllText(path, "x");

@@ -39,11 +39,11 @@ namespace core
                 // redirect query also counts.
                 if (myArr[i].ToString().Contains(myClient.Domain))
                 {
-                    mykeywordobj.Position = i;
-                    // The same keyword_obj instance is added for every matching link, so several
-                    // matches on a page produce repeated references whose Position is that of the
-                    // last match.
-                    myClient.KeyWord.Add(mykeywordobj);
+                    keyword_obj clientkeywordobj = new keyword_obj();
+                    clientkeywordobj.Page = mykeywordobj.Page;
+                    clientkeywordobj.KeyWord = mykeywordobj.KeyWord;
+                    clientkeywordobj.Position = i;
+                    myClient.KeyWord.Add(clientkeywordobj);
 
                 }
 

@@ -40,61 +40,61 @@ namespace core
             FileStream myFS = new FileStream(fullpath, FileMode.Append, FileAccess.Write);
             StreamWriter myStreamWriter = new StreamWriter(myFS);
 
-            myStreamWriter.WriteLine("Keys Match Result:");
-            myStreamWriter.WriteLine("Domain - " + incomingClient.Domain + " Date Result: " + System.DateTime.Now.Day.ToString() + "-" + System.DateTime.Now.Month.ToString() + "-" + System.DateTime.Now.Year.ToString());
-            myStreamWriter.WriteLine("------------------------------------------------------------------------------------");
-            myStreamWriter.WriteLine(" ");
-            myStreamWriter.WriteLine(" ");
-            myStreamWriter.WriteLine("Keywords Result:");
-            myStreamWriter.WriteLine("------------------------------------------------------------------------------------");
-            // Entries are cast to keyword_obj, so anything else placed in KeyWord throws here.
-            for (int i = 0; i < incomingClient.KeyWord.Count; i++)
+            try
             {
-                keyword_obj key = (keyword_obj)incomingClient.KeyWord[i];
-                myStreamWriter.WriteLine("Key: " + key.KeyWord + " || Page: " + key.Page.ToString() + " || Position: " + key.Position.ToString());
+                myStreamWriter.WriteLine("Keys Match Result:");
+                myStreamWriter.WriteLine("Domain - " + incomingClient.Domain + " Date Result: " + System.DateTime.Now.Day.ToString() + "-" + System.DateTime.Now.Month.ToString() + "-" + System.DateTime.Now.Year.ToString());
+                myStreamWriter.WriteLine("------------------------------------------------------------------------------------");
                 myStreamWriter.WriteLine(" ");
-            }
-            myStreamWriter.WriteLine("------------------------------------------------------------------------------------");
-            myStreamWriter.WriteLine(" ");
-            myStreamWriter.WriteLine(" ");
-            myStreamWriter.WriteLine("Competiters Result:");
-            myStreamWriter.WriteLine(" ");
-            myStreamWriter.WriteLine(" ");
-            for (int i = 0; i < incomingClient.Competiters.Count; i++)
-            {
-                competiters comp = (competiters)incomingClient.Competiters[i];
-                myStreamWriter.WriteLine(comp.Domain);
-                myStreamWriter.WriteLine("-------------------------------------------");
-                for (int u = 0; u < comp.KeyWord.Count; u++)
+                myStreamWriter.WriteLine(" ");
+                myStreamWriter.WriteLine("Keywords Result:");
+                myStreamWriter.WriteLine("------------------------------------------------------------------------------------");
+                // Entries are cast to keyword_obj, so anything else placed in KeyWord throws here.
+                for (int i = 0; i < incomingClient.KeyWord.Count; i++)
                 {
-                    keyword_obj key = (keyword_obj)comp.KeyWord[u];
+                    keyword_obj key = (keyword_obj)incomingClient.KeyWord[i];
                     myStreamWriter.WriteLine("Key: " + key.KeyWord + " || Page: " + key.Page.ToString() + " || Position: " + key.Position.ToString());
+                    myStreamWriter.WriteLine(" ");
                 }
+                myStreamWriter.WriteLine("------------------------------------------------------------------------------------");
+                myStreamWriter.WriteLine(" ");
+                myStreamWriter.WriteLine(" ");
+                myStreamWriter.WriteLine("Competiters Result:");
+                myStreamWriter.WriteLine(" ");
+                myStreamWriter.WriteLine(" ");
+                for (int i = 0; i < incomingClient.Competiters.Count; i++)
+                {
+                    competiters comp = (competiters)incomingClient.Competiters[i];
+                    myStreamWriter.WriteLine(comp.Domain);
+                    myStreamWriter.WriteLine("-------------------------------------------");
+                    for (int u = 0; u < comp.KeyWord.Count; u++)
+                    {
+                        keyword_obj key = (keyword_obj)comp.KeyWord[u];
+                        myStreamWriter.WriteLine("Key: " + key.KeyWord + " || Page: " + key.Page.ToString() + " || Position: " + key.Position.ToString());
+                    }
 
 
+                }
             }
-
-
-
-
-            // The writer is only closed on the normal path; an exception while writing leaves the
-            // file handle open.
-            myStreamWriter.Close();
-            myFS.Dispose();
+            finally
+            {
+                myStreamWriter.Close();
+                myFS.Dispose();
+            }
 
 
         }
         private string RemoveHttp(string Domain)
         {
-            if (Domain.Contains("http://"))
+            if (Domain.Contains("http://") || Domain.Contains("https://"))
             {
                 // Replaces with a space and then trims, so only a leading prefix disappears
                 // without trace; a match inside the string leaves a space there.
-                Domain = Domain.Replace("http://", " ");
+                Domain = Domain.Replace("http://", " ").Replace("https://", " ");
                 Domain = Domain.Trim();
-                return Domain;
+                return Domain.Split('/')[0];
             }
-            return Domain;
+            return Domain.Split('/')[0];
         }
         /// <summary>
         /// Despite its name this creates the Scans folder, and CheckScanDirectory creates Logs;

@@ -55,10 +55,10 @@ namespace tests
             regex.CatchValues(client, " red shoes", 0);
             Assert.Equal(2, client.KeyWord.Count);
             keyword_obj first = (keyword_obj)client.KeyWord[0];
-            Assert.Same(first, client.KeyWord[1]);
             Assert.Equal("red shoes", first.KeyWord);
             Assert.Equal(0, first.Page);
-            Assert.Equal(7, first.Position);
+            Assert.Equal(3, first.Position);
+            Assert.Equal(7, ((keyword_obj)client.KeyWord[1]).Position);
             keyword_obj compKey = (keyword_obj)comp.KeyWord[0];
             Assert.NotSame(first, compKey);
             Assert.Equal(new object[] { "red shoes", 0, 5 }, new object[] { compKey.KeyWord, compKey.Page, compKey.Position });
@@ -82,6 +82,7 @@ namespace tests
 
             new file_manager().CreateLogFile(client);
             string[] report = File.ReadAllLines(path);
+            client.Domain = "https://www.reportshop.co.il/shoes";
             new file_manager().CreateLogFile(client);
             string[] twice = File.ReadAllLines(path);
             File.Delete(path);
@@ -92,6 +93,7 @@ namespace tests
             Assert.True(clientLine > 0 && compLine > clientLine);
             Assert.Equal("Key: red shoes || Page: 0 || Position: 5", report[compLine + 2]);
             Assert.Equal(2 * report.Length, twice.Length);
+            Assert.StartsWith("Domain - https://www.reportshop.co.il/shoes ", twice[report.Length + 1]);
         }
     }
 }
