@@ -24,8 +24,8 @@ namespace core
 		/// </summary>
 		public file_manager()
 		{
-			CheckLogsDirectory();
 			CheckScanDirectory();
+			CheckLogsDirectory();
 		}
 		private const string folder_Scan="Scans";
 		private const string folder_Logs="Logs";
@@ -157,14 +157,14 @@ namespace core
 			else return Domain.Split('/')[0];
 		}
 
-		private void CheckLogsDirectory()
+		private void CheckScanDirectory()
 		{
 			// Folders are created beside the executable, not in the working directory.
 			string dir=System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath)+"\\"+folder_Scan;
 			if(!System.IO.Directory.Exists(dir))System.IO.Directory.CreateDirectory(dir);
 		}
 
-		private void CheckScanDirectory()
+		private void CheckLogsDirectory()
 		{
 			string dir=System.IO.Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath)+"\\"+folder_Logs;
 			if(!System.IO.Directory.Exists(dir))System.IO.Directory.CreateDirectory(dir);

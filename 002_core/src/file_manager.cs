@@ -33,8 +33,8 @@ namespace core
 
             // Both checks must run before the stream opens, since FileStream does not create
             // missing folders.
-            CheckLogsDirectory();
             CheckScanDirectory();
+            CheckLogsDirectory();
 
             string fullpath = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + folder_Scan + "\\" + dates;
             FileStream myFS = new FileStream(fullpath, FileMode.Append, FileAccess.Write);
@@ -96,18 +96,14 @@ namespace core
             }
             return Domain.Split('/')[0];
         }
-        /// <summary>
-        /// Despite its name this creates the Scans folder, and CheckScanDirectory creates Logs;
-        /// together they ensure both exist.
-        /// </summary>
-        private void CheckLogsDirectory()
+        private void CheckScanDirectory()
         {
             string scanPath = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + folder_Scan;
 
             if (!Directory.Exists(scanPath))
                 Directory.CreateDirectory(scanPath);
         }
-        private void CheckScanDirectory()
+        private void CheckLogsDirectory()
         {
             string logsPath = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + folder_Logs;
             if (!Directory.Exists(logsPath))
