@@ -342,13 +342,13 @@ namespace core
 		}
 
 
-		private string RuunerGoogleHtml(string key,string RunStep)
+		private string RuunerGoogleHtml(string key,string start)
 		{
 			WebClient client=new WebClient();
 			client.Encoding=System.Text.Encoding.GetEncoding("windows-1255");
 			// num=10 matches the runstep*10 offset in CatchValues; changing one without the other
 			// would skip or repeat results.
-			string Uri="http://www.google.com/search?q="+key+"&hl=iw&as_qdr=all&num=10&start="+RunStep+"&sa=N";
+			string Uri="http://www.google.com/search?q="+key+"&hl=iw&as_qdr=all&num=10&start="+start+"&sa=N";
 			string html=client.Encoding.GetString( client.DownloadData(Uri)); 
 			client.Dispose();
 			return html;

@@ -26,8 +26,8 @@ namespace core
             mykeywordobj.Position = 0;
             mykeywordobj.KeyWord = keyword.Trim();
             string keywordescapeString = HttpUtility.UrlEncode(mykeywordobj.KeyWord);
-            string RunStep = (runstep * 10).ToString();
-            string google_html = RuunerGoogleHtml(keywordescapeString, RunStep);
+            string start = (runstep * 10).ToString();
+            string google_html = RuunerGoogleHtml(keywordescapeString, start);
 
             ArrayList myArr = new ArrayList();
             myArr = HtmlParse(google_html);
@@ -72,14 +72,14 @@ namespace core
         }
 
 
-        private string RuunerGoogleHtml(string key, string RunStep)
+        private string RuunerGoogleHtml(string key, string start)
         {
             WebClient webClient = new WebClient();
             // The response bytes are decoded as windows-1255; a page in another charset yields
             // garbled text but the href extraction may still work.
             webClient.Encoding = System.Text.Encoding.GetEncoding("windows-1255");
 
-            string pageurl = "http://www.google.co.il/search?q=" + key + "&hl=iw&as_qdr=all&num=10&start=" + RunStep + "&sa=N";
+            string pageurl = "http://www.google.co.il/search?q=" + key + "&hl=iw&as_qdr=all&num=10&start=" + start + "&sa=N";
             string pagehtml = webClient.Encoding.GetString(webClient.DownloadData(pageurl));
             webClient.Dispose();
             return pagehtml;
