@@ -307,8 +307,7 @@ namespace core
 			string keyword_encoded=System.Web.HttpUtility.UrlEncode(myKeyword.KeyWord);
 			string start=(runstep*10).ToString();
 			string myhtml=RuunerGoogleHtml(keyword_encoded,start);
-			System.Collections.ArrayList myUrls=new ArrayList();
-			myUrls=HtmlParse(myhtml);
+			ArrayList myUrls=HtmlParse(myhtml);
 
 			for(int i=0;i<myUrls.Count;i++)
 			{
@@ -332,7 +331,7 @@ namespace core
 					{
 						pageKeyword.Position=i;
 						pageKeyword.KeyWord=keyword.Trim();
-						comp.KeyWord.Add((keyword_obj)pageKeyword);
+						comp.KeyWord.Add(pageKeyword);
 					}
 
 				}
@@ -366,10 +365,7 @@ namespace core
 			m = Regex.Match(html, xpr, RegexOptions.IgnoreCase);    //match google href
 			while (m.Success) 
 			{
-				{
-					string res=(m.Groups[1].Value);
-					result.Add(res);
-				}
+				result.Add(m.Groups[1].Value);
 				m = m.NextMatch();
 			}
 

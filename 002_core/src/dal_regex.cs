@@ -29,8 +29,7 @@ namespace core
             string start = (runstep * 10).ToString();
             string google_html = RuunerGoogleHtml(keywordescapeString, start);
 
-            ArrayList myArr = new ArrayList();
-            myArr = HtmlParse(google_html);
+            ArrayList myArr = HtmlParse(google_html);
 
             for (int i = 0; i < myArr.Count; i++)
             {
