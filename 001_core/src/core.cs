@@ -56,17 +56,17 @@ namespace core
 		public ArrayList ReadDatFile(string fileName)
 		{
 			FileStream file  = new FileStream(fileName, FileMode.Open,FileAccess.Read);
-			StreamReader sw = new StreamReader(file);
+			StreamReader sr = new StreamReader(file);
 			string lineRead;
 			try
 			{
 				ArrayList result=new ArrayList();
-				while((lineRead=sw.ReadLine())!=null) 
+				while((lineRead=sr.ReadLine())!=null) 
 				{
 					string[] splitted=lineRead.Split('Σ');
 					result.Add(splitted[1]);
 				}
-				sw.Close();
+				sr.Close();
 				file.Dispose();
 				return result;
 			}
@@ -76,7 +76,7 @@ namespace core
 			}
 			finally
 			{
-				sw.Close();
+				sr.Close();
 				file.Dispose();
 			}
 		}
@@ -84,12 +84,12 @@ namespace core
 		public ArrayList ReadLogFile(string fileName)
 		{
 			FileStream file  = new FileStream(fileName, FileMode.Open,FileAccess.Read);
-			StreamReader sw = new StreamReader(file);
+			StreamReader sr = new StreamReader(file);
 			string lineRead;
 			try
 			{
 				ArrayList result=new ArrayList();
-				while((lineRead=sw.ReadLine())!=null) 
+				while((lineRead=sr.ReadLine())!=null) 
 				{
 					result.Add(lineRead);
 				}
@@ -102,7 +102,7 @@ namespace core
 			}
 			finally
 			{
-				sw.Close();
+				sr.Close();
 				file.Dispose();
 			}
 		}

@@ -29,14 +29,14 @@ namespace core
 
             string DomainNodash = RemoveHttp(incomingClient.Domain);
             // Day and month are not zero-padded: a run on 5 March 2014 gives "site_5_3_2014.txt".
-            string dates = DomainNodash + "_" + System.DateTime.Now.Day.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + System.DateTime.Now.Year.ToString() + ".txt";
+            string filename = DomainNodash + "_" + System.DateTime.Now.Day.ToString() + "_" + System.DateTime.Now.Month.ToString() + "_" + System.DateTime.Now.Year.ToString() + ".txt";
 
             // Both checks must run before the stream opens, since FileStream does not create
             // missing folders.
             CheckScanDirectory();
             CheckLogsDirectory();
 
-            string fullpath = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + folder_Scan + "\\" + dates;
+            string fullpath = Path.GetDirectoryName(Application.ExecutablePath) + "\\" + folder_Scan + "\\" + filename;
             FileStream myFS = new FileStream(fullpath, FileMode.Append, FileAccess.Write);
             StreamWriter myStreamWriter = new StreamWriter(myFS);
 
